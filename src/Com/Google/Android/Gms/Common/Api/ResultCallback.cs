@@ -1,0 +1,18 @@
+namespace Com.Google.Android.Gms.Common.Api
+{
+	public interface Result
+	{
+		Status getStatus();
+	}
+}
+
+namespace Com.Google.Android.Gms.Common.Api
+{
+	/// <summary>
+	/// R is limited to Result, so onResult can always read getStatus.
+	/// </summary>
+	public interface ResultCallback<R> where R : Result
+	{
+		void onResult(R arg_Result_1);
+	}
+}

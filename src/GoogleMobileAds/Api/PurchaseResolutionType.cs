@@ -1,0 +1,13 @@
+namespace GoogleMobileAds.Api
+{
+	/// <summary>
+	/// Failure is the first member, so an unset value reads as Failure.
+	/// </summary>
+	public enum PurchaseResolutionType
+	{
+		Failure,
+		Success,
+		Cancelled,
+		InvalidProduct
+	}
+}

@@ -1,0 +1,43 @@
+using UnityEngine;
+using UnityEngine.Advertisements;
+using System;
+
+public class UnityAds : MonoBehaviourSingleton<UnityAds> {
+
+	Action<int> rewardResult;
+
+	public void ShowAd () {
+		// Check if UnityAds ready before calling Show method:
+		if (Advertisement.IsReady()) {
+			Advertisement.Show();
+		}
+	}
+
+	public void ShowRewardedAd (Action<int> result) {
+		rewardResult = result;
+
+		if (Advertisement.IsReady("rewardedVideo")) {
+			var options = new ShowOptions { resultCallback = HandleShowResult };
+			Advertisement.Show("rewardedVideo", options);
+		}
+	}
+
+	private void HandleShowResult (ShowResult result)
+	{
+		switch (result)
+		{
+		case ShowResult.Finished:
+			Debug.Log ("The ad was successfully shown.");
+			if (rewardResult != null)
+				rewardResult (1);
+			break;
+		case ShowResult.Skipped:
+			Debug.Log ("The ad was skipped before reaching the end.");
+			break;
+		case ShowResult.Failed:
+			Debug.LogError ("The ad failed to be shown.");
+			break;
+		}
+	}
+
+}
