@@ -15,6 +15,11 @@ public class GameManager : MonoBehaviourSingleton<GameManager>
         Inventory,
     }
 
+    public enum NotificationID : int
+    {
+        FREEBOX,
+    }
+
     #region Object
 
     private GameState prevState;

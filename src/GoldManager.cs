@@ -310,6 +310,7 @@ public class GoldManager : MonoBehaviourSingleton<GoldManager> {
                         // saved so LoadBoxInfo can resume it after a restart.
                         int curResetTime = (int)(DateTime.UtcNow.Subtract(new DateTime(2017, 1, 1)).TotalSeconds);
                         PlayerPrefs.SetInt("AdsGoldResetTime", curResetTime);
+                        adsGoldResetElapsedTime = 0;
 
                         if (adsReset != null)
                             StopCoroutine(adsReset);

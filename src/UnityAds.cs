@@ -4,6 +4,11 @@ using System;
 
 public class UnityAds : MonoBehaviourSingleton<UnityAds> {
 
+	public enum ADSState
+	{
+		SUCCESS = 1,
+	}
+
 	Action<int> rewardResult;
 
 	public void ShowAd () {

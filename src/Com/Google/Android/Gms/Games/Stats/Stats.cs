@@ -17,7 +17,7 @@ namespace Com.Google.Android.Gms.Games.Stats
 		/// <summary>
 		/// Returns a PendingResult, so the stats arrive later rather than on return.
 		/// </summary>
-		PendingResult<Stats_LoadPlayerStatsResultObject> loadPlayerStats(GoogleApiClient arg_GoogleApiClient_1, bool arg_bool_2);
+		PendingResult<Stats_LoadPlayerStatsResult> loadPlayerStats(GoogleApiClient arg_GoogleApiClient_1, bool arg_bool_2);
 	}
 }
 namespace Com.Google.Android.Gms.Games.Stats
