@@ -81,12 +81,7 @@ public class JobTests
 	{
 		PlayerPrefs.DeleteAll();
 		PlayerPrefs.SetInt("PlayGameCount", 4);
-		Play.Start(keepPrefs: true);
-		Frames.Run(3.5f);
-		Scene.Click("btn_BannerClose");
-		Frames.Run(6f);
-		Scene.Click("btn_start");
-		Frames.Run(3f);
+		Play.ToRun(keepPrefs: true);
 		MonoBehaviourSingleton<GameConfig>.instance.ShowGameEndAds = 100;
 		Scene.PlayerCar().transform.position = new Vector3(10f, 0f, 0f);
 		Assert.True(Play.Until(() => Play.Text("label_Heart") == "2", 10f));
@@ -182,14 +177,7 @@ public class JobTests
 	{
 		PlayerPrefs.DeleteAll();
 		PlayerPrefs.SetInt("MyGoldValue", 500);
-		Play.Start(keepPrefs: true);
-		Frames.Run(3.5f);
-		Scene.Click("btn_BannerClose");
-		Frames.Run(6f);
-		Scene.Click("btn_start");
-		Frames.Run(3f);
-		Scene.PlayerCar().transform.position = new Vector3(10f, 0f, 0f);
-		Play.Until(() => Play.Shown("btn_restart"), 30f);
+		Play.ToResult(keepPrefs: true);
 		Assert.Equal("Buy Car(500/500)", Play.Text("Able"));
 		Assert.True(Scene.Click("btn_BuyCar"));
 		Assert.Equal(0, MonoBehaviourSingleton<GoldManager>.instance.GetGoldPoint);
@@ -234,12 +222,7 @@ public class JobTests
 	{
 		PlayerPrefs.DeleteAll();
 		PlayerPrefs.SetInt("MyGoldValue", 500);
-		Play.Start(keepPrefs: true);
-		Frames.Run(3.5f);
-		Scene.Click("btn_BannerClose");
-		Frames.Run(6f);
-		Scene.Click("btn_start");
-		Frames.Run(3f);
+		Play.ToRun(keepPrefs: true);
 		Play.Until(() => Play.Text("label_Score") == "2", 10f, () => Play.Aim(0f));
 		Scene.PlayerCar().transform.position = new Vector3(10f, 0f, 0f);
 		Play.Until(() => Play.Shown("btn_restart"), 30f);
@@ -269,5 +252,18 @@ public class JobTests
 		Assert.StartsWith("00:29:", Play.Text("label_FreeGold_Disable"));
 		Assert.Equal("0", Play.Text("label_Step"));
 		Assert.True(float.Parse(Play.Text("label_Time"), System.Globalization.CultureInfo.InvariantCulture) < 5f);
+	}
+
+	[Fact]
+	public void AnOncomingCarsCoinTurnsToTheGameCamera()
+	{
+		Play.ToRun();
+		Assert.True(Play.Until(() => UnityEngine.Object.FindObjectsOfType<CameraLookat>().Length > 0, 3f));
+		Frames.Run(0.5f);
+		Transform coin = UnityEngine.Object.FindObjectsOfType<CameraLookat>()[0].transform;
+		// Looked at in Update, before the car's LateUpdate moves it on.
+		Vector3 toCamera = Game.mainCamera.camera.transform.position - coin.position;
+		Vector3 facing = coin.rotation * new Vector3(0f, 0f, 1f);
+		Assert.True((facing - toCamera / toCamera.magnitude).magnitude < 0.02f);
 	}
 }

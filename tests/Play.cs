@@ -35,17 +35,17 @@ public static class Play
 	}
 
 	// From the main screen into a run, once the car is on the road.
-	public static void ToRun()
+	public static void ToRun(bool keepPrefs = false)
 	{
-		ToMain();
+		ToMain(keepPrefs);
 		Scene.Click("btn_start");
 		Frames.Run(3f);
 	}
 
 	// Lets every car pass until the result screen offers the restart.
-	public static void ToResult()
+	public static void ToResult(bool keepPrefs = false)
 	{
-		ToRun();
+		ToRun(keepPrefs);
 		Scene.PlayerCar().transform.position = new Vector3(10f, 0f, 0f);
 		Until(() => Shown("btn_restart"), 30f);
 	}
