@@ -224,8 +224,7 @@ public class JobTests
 		PlayerPrefs.SetInt("MyGoldValue", 500);
 		Play.ToRun(keepPrefs: true);
 		Play.Until(() => Play.Text("label_Score") == "2", 10f, () => Play.Aim(0f));
-		Scene.PlayerCar().transform.position = new Vector3(10f, 0f, 0f);
-		Play.Until(() => Play.Shown("btn_restart"), 30f);
+		Play.MissAll();
 		Scene.Click("btn_BuyCar");
 		Frames.Run(5.5f);
 		int gold = MonoBehaviourSingleton<GoldManager>.instance.GetGoldPoint;

@@ -46,6 +46,12 @@ public static class Play
 	public static void ToResult(bool keepPrefs = false)
 	{
 		ToRun(keepPrefs);
+		MissAll();
+	}
+
+	// Moves the car off the road and runs until the result screen offers the restart.
+	public static void MissAll()
+	{
 		Scene.PlayerCar().transform.position = new Vector3(10f, 0f, 0f);
 		Until(() => Shown("btn_restart"), 30f);
 	}
