@@ -61,7 +61,7 @@ namespace UnityEngine
 			return a + (b - a) * t;
 		}
 
-		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
+		internal static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 
 		internal static Vector3 Cross(Vector3 a, Vector3 b)
 		{
