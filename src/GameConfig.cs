@@ -1,6 +1,7 @@
 // *파일명: 게임컨픽.cs
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 
 public class GameConfig : MonoBehaviourSingleton<GameConfig> {
@@ -73,20 +74,20 @@ public class GameConfig : MonoBehaviourSingleton<GameConfig> {
 			for ( int i = 0; i < data.Count; i++ )
 			{
 				GameInfo gameInfo = new GameInfo();
-				gameInfo.time = float.Parse(data[i]["time"].ToString());
-				gameInfo.ball_diameter = float.Parse(data[i]["ball_diameter"].ToString());
-				gameInfo.drop_time = float.Parse(data[i]["drop_time"].ToString());
-				gameInfo.drop_veclocity = float.Parse(data[i]["drop_veclocity"].ToString());
-				gameInfo.startMin = int.Parse(data[i]["startMin"].ToString());
-				gameInfo.startMax = int.Parse(data[i]["startMax"].ToString());
-				gameInfo.targetMin = int.Parse(data[i]["targetMin"].ToString());
-				gameInfo.targetMax = int.Parse(data[i]["targetMax"].ToString());
-				gameInfo.BGSpeed = int.Parse(data[i]["BGSpeed"].ToString());
-				gameInfo.DustSpeed = int.Parse(data[i]["DustSpeed"].ToString());
-				gameInfo.StreamSpeed = int.Parse(data[i]["StreamSpeed"].ToString());
-				gameInfo.car_diameter = float.Parse(data[i]["car_diameter"].ToString());
-				gameInfo.startInterval = int.Parse(data[i]["startInterval"].ToString());
-				gameInfo.targetInterval = int.Parse(data[i]["targetInterval"].ToString());
+				gameInfo.time = float.Parse(data[i]["time"].ToString(), CultureInfo.InvariantCulture);
+				gameInfo.ball_diameter = float.Parse(data[i]["ball_diameter"].ToString(), CultureInfo.InvariantCulture);
+				gameInfo.drop_time = float.Parse(data[i]["drop_time"].ToString(), CultureInfo.InvariantCulture);
+				gameInfo.drop_veclocity = float.Parse(data[i]["drop_veclocity"].ToString(), CultureInfo.InvariantCulture);
+				gameInfo.startMin = int.Parse(data[i]["startMin"].ToString(), CultureInfo.InvariantCulture);
+				gameInfo.startMax = int.Parse(data[i]["startMax"].ToString(), CultureInfo.InvariantCulture);
+				gameInfo.targetMin = int.Parse(data[i]["targetMin"].ToString(), CultureInfo.InvariantCulture);
+				gameInfo.targetMax = int.Parse(data[i]["targetMax"].ToString(), CultureInfo.InvariantCulture);
+				gameInfo.BGSpeed = int.Parse(data[i]["BGSpeed"].ToString(), CultureInfo.InvariantCulture);
+				gameInfo.DustSpeed = int.Parse(data[i]["DustSpeed"].ToString(), CultureInfo.InvariantCulture);
+				gameInfo.StreamSpeed = int.Parse(data[i]["StreamSpeed"].ToString(), CultureInfo.InvariantCulture);
+				gameInfo.car_diameter = float.Parse(data[i]["car_diameter"].ToString(), CultureInfo.InvariantCulture);
+				gameInfo.startInterval = int.Parse(data[i]["startInterval"].ToString(), CultureInfo.InvariantCulture);
+				gameInfo.targetInterval = int.Parse(data[i]["targetInterval"].ToString(), CultureInfo.InvariantCulture);
 				
 				dropTable2.Add(gameInfo);
 			}

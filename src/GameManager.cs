@@ -554,6 +554,7 @@ public class GameManager : MonoBehaviourSingleton<GameManager>
         mat.color = new Color(1.0f, 0.0f, 0.0f);
         yield return new WaitForSeconds(0.03f);
         mat.color = new Color(1.0f, 1.0f, 1.0f);
+        yield return new WaitForSeconds(0.03f);
 
         mat.color = new Color(1.0f, 0.0f, 0.0f);
         yield return new WaitForSeconds(0.03f);
@@ -817,6 +818,11 @@ public class GameManager : MonoBehaviourSingleton<GameManager>
     {
         scoreMax = score;
         label_MaxScore.text = scoreMax.ToString();
+
+        // The new record shows once a game.
+        if (IsMaxScore)
+            return;
+        IsMaxScore = true;
 
         if (ShowMaxScore != null)
         {

@@ -54,8 +54,8 @@ public class GoldManager : MonoBehaviourSingleton<GoldManager> {
     private bool resetAdsBoxStep = false;
 
     /// <summary>
-    /// True from the moment a rewarded ad is requested until it succeeds; while set, resuming the
-    /// app does not reload the box state.
+    /// True from the moment a rewarded ad is requested until it reports back; while set, pausing
+    /// and resuming the app neither stops the countdowns nor reloads the box state.
     /// </summary>
     private bool runAds = false;
 
@@ -278,7 +278,7 @@ public class GoldManager : MonoBehaviourSingleton<GoldManager> {
 
     /// <summary>
     /// The flag is cleared before the ad plays so repeated taps do nothing. Only a SUCCESS result
-    /// grants coins or changes the step.
+    /// grants coins or changes the step; any other result makes the box ready again.
     /// </summary>
     public void OpenAdsBox()
     {
@@ -341,6 +341,11 @@ public class GoldManager : MonoBehaviourSingleton<GoldManager> {
 
                 MonoBehaviourSingleton<GameManager>.instance.AddGoldEffect(point);
                 MonoBehaviourSingleton<GameManager>.instance.SetGoldBoxInfo();
+            }
+            else
+            {
+                runAds = false;
+                enableAdsGold = true;
             }
         });
     }
@@ -478,11 +483,12 @@ public class GoldManager : MonoBehaviourSingleton<GoldManager> {
 
     /// <summary>
     /// The countdowns only measure time while the app runs, so they stop on pause. On resume
-    /// LoadBoxInfo rebuilds them from the saved timestamps.
+    /// LoadBoxInfo rebuilds them from the saved timestamps. While a rewarded ad runs they keep
+    /// running, as resume does not rebuild them then.
     /// </summary>
     private void OnApplicationPause(bool pause)
     {
-        if(pause)
+        if(pause && !runAds)
         {
             if (freeBox != null)
             {

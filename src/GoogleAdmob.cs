@@ -16,8 +16,7 @@ public class GoogleAdmob : MonoBehaviourSingleton<GoogleAdmob> {
     }
 
     /// <summary>
-    /// While bannerInit is false, each call builds a new BannerView and hooks its events; otherwise
-    /// it reloads the existing view.
+    /// The first call builds the BannerView and hooks its events; later calls reload that view.
     /// </summary>
     public void RequestBanner()
     {
@@ -30,6 +29,7 @@ public class GoogleAdmob : MonoBehaviourSingleton<GoogleAdmob> {
             bannerView.OnAdOpening += HandleAdOpened;
             bannerView.OnAdClosed += HandleAdClosing;
             bannerView.OnAdLeavingApplication += OnAdLeavingApplication;
+            bannerInit = true;
 
             GoogleMobileAds.Api.AdRequest request = new GoogleMobileAds.Api.AdRequest.Builder().Build();
             bannerView.LoadAd(request);
@@ -123,6 +123,9 @@ public class GoogleAdmob : MonoBehaviourSingleton<GoogleAdmob> {
     public void HandleAdClosing2(object sender, EventArgs args)
     {
         Debug.Log("////////////////4");
+        // An interstitial shows once; the next one needs a new object.
+        interstitial.Destroy();
+        RequestInterstitial();
     }
 
     public void OnAdLeavingApplication2(object sender, EventArgs args)

@@ -37,8 +37,8 @@ public class InputTouch2Player : InputCore {
 	{
 		int num = Input.touchCount;
 		
-		// position is indexed by the touch index i.
-		for (int i = 0; i < num; i++) 
+		// position is indexed by the touch index i, so only the first two fingers count.
+		for (int i = 0; i < num && i < position.Length; i++) 
 		{
 			switch( Input.GetTouch(i).phase )
 			{

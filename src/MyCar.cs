@@ -144,11 +144,11 @@ public class MyCar : MonoBehaviour {
 			PlayAni ("Police_Hit_Left_01");
 		} else if (dir == 0) {
 			part_critical.gameObject.SetActive (true);
-			StartCoroutine (WaitStop (part_left.duration, part_critical.gameObject));
+			StartCoroutine (WaitStop (part_critical.duration, part_critical.gameObject));
 			PlayAni ("Police_Hit_Critical_01");
 		}else if (dir == 1) {
 			part_right.gameObject.SetActive (true);
-			StartCoroutine (WaitStop (part_left.duration, part_right.gameObject));
+			StartCoroutine (WaitStop (part_right.duration, part_right.gameObject));
 			PlayAni ("Police_Hit_Right_01");
 		}
 	}

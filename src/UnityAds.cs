@@ -25,6 +25,8 @@ public class UnityAds : MonoBehaviourSingleton<UnityAds> {
 			var options = new ShowOptions { resultCallback = HandleShowResult };
 			Advertisement.Show("rewardedVideo", options);
 		}
+		else if (result != null)
+			result (0);
 	}
 
 	private void HandleShowResult (ShowResult result)
@@ -38,9 +40,13 @@ public class UnityAds : MonoBehaviourSingleton<UnityAds> {
 			break;
 		case ShowResult.Skipped:
 			Debug.Log ("The ad was skipped before reaching the end.");
+			if (rewardResult != null)
+				rewardResult (0);
 			break;
 		case ShowResult.Failed:
 			Debug.LogError ("The ad failed to be shown.");
+			if (rewardResult != null)
+				rewardResult (0);
 			break;
 		}
 	}

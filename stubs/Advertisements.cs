@@ -1,5 +1,5 @@
 // Stand-in for the Unity Ads service (UnityEngine.Advertisements): always ready; a shown ad prints
-// and reports that it was watched to the end.
+// and reports that it was watched to the end, or skipped if skipNext was set.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -18,6 +18,9 @@ namespace UnityEngine.Advertisements
 
 	public static class Advertisement
 	{
+		// The viewer skips the next shown ad.
+		public static bool skipNext;
+
 		public static bool IsReady(string placementId = null)
 		{
 			return true;
@@ -26,7 +29,9 @@ namespace UnityEngine.Advertisements
 		public static void Show(string placementId = null, ShowOptions options = null)
 		{
 			Debug.Log("[unity ads] " + (placementId ?? "video") + " shown");
-			if (options != null && options.resultCallback != null) options.resultCallback(ShowResult.Finished);
+			ShowResult result = skipNext ? ShowResult.Skipped : ShowResult.Finished;
+			skipNext = false;
+			if (options != null && options.resultCallback != null) options.resultCallback(result);
 		}
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for the AdMob plug-in (GoogleMobileAds.Api): no ad is fetched; a load succeeds at once
-// and a shown ad prints its unit id.
+// and a shown ad prints its unit id. A shown interstitial closes at once and loads no other ad.
 using System;
 using UnityEngine;
 
@@ -65,6 +65,7 @@ namespace GoogleMobileAds.Api
 	{
 		readonly string adUnitId;
 		bool loaded;
+		bool shown;
 
 		public event EventHandler<EventArgs> OnAdLoaded;
 		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
@@ -79,6 +80,7 @@ namespace GoogleMobileAds.Api
 
 		public void LoadAd(AdRequest request)
 		{
+			if (shown) return;
 			loaded = true;
 			if (OnAdLoaded != null) OnAdLoaded(this, EventArgs.Empty);
 		}
@@ -91,6 +93,13 @@ namespace GoogleMobileAds.Api
 		public void Show()
 		{
 			Debug.Log("[admob] interstitial " + adUnitId + " shown");
+			shown = true;
+			loaded = false;
+			if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
+		}
+
+		public void Destroy()
+		{
 		}
 	}
 }

@@ -1,5 +1,6 @@
 // One test a job of DESIGN.md, played through the player's scene as a person would.
 using System;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -28,7 +29,10 @@ public class JobTests
 	[Fact]
 	public void StartBuildsTheRoadAndSendsCarsInStages()
 	{
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		Play.ToRun();
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+		Assert.Equal(0.3f, MonoBehaviourSingleton<GameConfig>.instance.DropTable2[0].ball_diameter);
 		Assert.True(Play.Shown("UI_InGame") && !Play.Shown("UI_Main"));
 		Assert.Equal("0", Play.Text("label_Score"));
 		Assert.Equal("3", Play.Text("label_Heart"));
@@ -94,6 +98,10 @@ public class JobTests
 		Assert.Contains("ACHIEVEMENT_GAME_5_ID", log);
 		Assert.Contains("interstitial", log);
 		Assert.Contains("[admob] banner", log);
+		Scene.Click("btn_restart");
+		Frames.Run(1f);
+		Play.MissAll();
+		Assert.Equal(3, Play.log.ToString().Split("[admob] interstitial").Length);
 	}
 
 	[Fact]
@@ -132,6 +140,10 @@ public class JobTests
 	public void TheAdsGoldBoxGivesGoldAfterTheAdAndStepsItsCooldown()
 	{
 		Play.ToResult();
+		UnityEngine.Advertisements.Advertisement.skipNext = true;
+		Scene.Click("btn_AdsGold");
+		Assert.Equal(0, MonoBehaviourSingleton<GoldManager>.instance.GetGoldPoint);
+		Assert.True(MonoBehaviourSingleton<GoldManager>.instance.EnableAdsGold);
 		Assert.True(Scene.Click("btn_AdsGold"));
 		Assert.Contains("[unity ads] rewardedVideo shown", Play.log.ToString());
 		Assert.InRange(MonoBehaviourSingleton<GoldManager>.instance.GetGoldPoint, 100, 300);
@@ -251,6 +263,12 @@ public class JobTests
 		Assert.StartsWith("00:29:", Play.Text("label_FreeGold_Disable"));
 		Assert.Equal("0", Play.Text("label_Step"));
 		Assert.True(float.Parse(Play.Text("label_Time"), System.Globalization.CultureInfo.InvariantCulture) < 5f);
+		Play.SetField(MonoBehaviourSingleton<GoldManager>.instance, "runAds", true);
+		Frames.Pause(true);
+		Frames.Pause(false);
+		string shown = Play.Text("label_FreeGold_Disable");
+		Frames.Run(2f);
+		Assert.NotEqual(shown, Play.Text("label_FreeGold_Disable"));
 	}
 
 	[Fact]

@@ -134,7 +134,7 @@ public class LibraryTests
 		List<string> log = new List<string>();
 		input.AddEventListener(Record(log), InputManagerBase.InputOrder.game1);
 
-		Touches(Finger(500, 959, TouchPhase.Began), Finger(500, 960, TouchPhase.Began));
+		Touches(Finger(500, 959, TouchPhase.Began), Finger(500, 960, TouchPhase.Began), Finger(100, 100, TouchPhase.Began));
 		Touches(Finger(400, 900, TouchPhase.Moved), Finger(600, 1500, TouchPhase.Moved));
 		Touches(Finger(400, 900, TouchPhase.Ended), Finger(600, 1500, TouchPhase.Ended));
 		Assert.Equal(new[]
