@@ -160,6 +160,9 @@ public class MyCarManager : MonoBehaviourSingleton<MyCarManager> {
 
 	public void UpdateMyCarInfo(){
 		CarList [0].transform.localScale = Vector3.one;
+		if (currentIndex == 0) {
+			CarList [0].transform.localScale *= selectScale;
+		}
 		for (int i = 1; i < CarList.Count; ++i) {
 			bool contain = false;
 			for (int j = 0; j < mycarGetList.Count; ++j) {
