@@ -111,7 +111,7 @@ public class EnemyCar : MonoBehaviour {
 		}
 		else if ( collision.gameObject.tag == "BumperCore" ){
 			gm_mrg.RemoveEnemyCar(this.gameObject);
-			gm_mrg.SetScore2(this.gameObject);
+			gm_mrg.SetCriticalScore(this.gameObject);
 			MonoBehaviourSingleton<SoundManager>.instance.PlaySound(SoundManager.SoundType.SoundEffece_CarCrash);
 			MonoBehaviourSingleton<SoundManager>.instance.PlaySound(SoundManager.SoundType.SoundEffece_CarCrashCritical);
 			

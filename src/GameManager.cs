@@ -517,7 +517,7 @@ public class GameManager : MonoBehaviourSingleton<GameManager>
         MonoBehaviourSingleton<GooglePlayGame>.instance.SetAchievemntScore(scoreCount);
     }
 
-    public void SetScore2(GameObject enemy)
+    public void SetCriticalScore(GameObject enemy)
     {
         scoreCount++;
         label_Score.text = scoreCount.ToString();
@@ -525,7 +525,7 @@ public class GameManager : MonoBehaviourSingleton<GameManager>
         criticalCount++;
         criticalFailCount = 0;
 
-        StartCoroutine(BasketEffect());
+        StartCoroutine(BumperFlashEffect());
 
         if (criticalCount >= MonoBehaviourSingleton<GameConfig>.instance.critical_count)
         {
@@ -542,7 +542,7 @@ public class GameManager : MonoBehaviourSingleton<GameManager>
         MonoBehaviourSingleton<GooglePlayGame>.instance.SetAchievemntScore(scoreCount);
     }
 
-    IEnumerator BasketEffect()
+    IEnumerator BumperFlashEffect()
     {
         Material mat = MyCarIns.GetComponent<MyCar>().bumper.GetComponent<MeshRenderer>().sharedMaterial;
 

@@ -82,10 +82,10 @@ public class GoogleAdmob : MonoBehaviourSingleton<GoogleAdmob> {
     {
         string adUnitId = "ca-app-pub-XXXXXXXXXXXXXXXX/INTERSTITIAL_AD_UNIT_ID";
         interstitial = new GoogleMobileAds.Api.InterstitialAd(adUnitId);
-        interstitial.OnAdLoaded += HandleAdLoaded2;
-        interstitial.OnAdFailedToLoad += HandleAdFailedToLoad2;
-        interstitial.OnAdOpening += HandleAdOpened2;
-        interstitial.OnAdClosed += HandleAdClosing2;
+        interstitial.OnAdLoaded += HandleInterstitialLoaded;
+        interstitial.OnAdFailedToLoad += HandleInterstitialFailedToLoad;
+        interstitial.OnAdOpening += HandleInterstitialOpened;
+        interstitial.OnAdClosed += HandleInterstitialClosing;
         interstitial.OnAdLeavingApplication += OnAdLeavingApplication;
     }
 
@@ -105,22 +105,22 @@ public class GoogleAdmob : MonoBehaviourSingleton<GoogleAdmob> {
         StartCoroutine(Wait(result));
     }
 
-    public void HandleAdLoaded2(object sender, EventArgs args)
+    public void HandleInterstitialLoaded(object sender, EventArgs args)
     {
         Debug.Log("////////////////1");
     }
 
-    public void HandleAdFailedToLoad2(object sender, EventArgs args)
+    public void HandleInterstitialFailedToLoad(object sender, EventArgs args)
     {
         Debug.Log("////////////////2");
     }
 
-    public void HandleAdOpened2(object sender, EventArgs args)
+    public void HandleInterstitialOpened(object sender, EventArgs args)
     {
         Debug.Log("////////////////3");
     }
 
-    public void HandleAdClosing2(object sender, EventArgs args)
+    public void HandleInterstitialClosing(object sender, EventArgs args)
     {
         Debug.Log("////////////////4");
         // An interstitial shows once; the next one needs a new object.
@@ -128,7 +128,7 @@ public class GoogleAdmob : MonoBehaviourSingleton<GoogleAdmob> {
         RequestInterstitial();
     }
 
-    public void OnAdLeavingApplication2(object sender, EventArgs args)
+    public void OnInterstitialLeavingApplication(object sender, EventArgs args)
     {
         Debug.Log("////////////////5");
     }

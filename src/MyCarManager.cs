@@ -189,8 +189,8 @@ public class MyCarManager : MonoBehaviourSingleton<MyCarManager> {
 		if (selectMyCarIndex <= 0 || selectMyCarIndex >= CarList.Count)
 			selectMyCarIndex = defaultCarIndex;
 		
-		string jsonString = PlayerPrefs.GetString ("MyBuyCarList");
-		string [] sArr =jsonString.Split('&');
+		string carListString = PlayerPrefs.GetString ("MyBuyCarList");
+		string [] sArr =carListString.Split('&');
 		for (int i=0; i<sArr.Length; i++) {
 			int temp = 0;
 			if (int.TryParse (sArr [i], out temp)) {
@@ -200,11 +200,11 @@ public class MyCarManager : MonoBehaviourSingleton<MyCarManager> {
 	}
 
 	public void SaveMyCarList(){
-		string jsonString = string.Empty;
+		string carListString = string.Empty;
 		for (int i = 0; i < mycarGetList.Count; ++i) {
-			jsonString += mycarGetList [i]+"&";
+			carListString += mycarGetList [i]+"&";
 		}
-		PlayerPrefs.SetString ("MyBuyCarList", jsonString);
+		PlayerPrefs.SetString ("MyBuyCarList", carListString);
 		
 	}
 
@@ -274,12 +274,12 @@ public class MyCarManager : MonoBehaviourSingleton<MyCarManager> {
 				}
 				MonoBehaviourSingleton<GameManager>.instance.label_InvenCarName.gameObject.SetActive (true);
 				MonoBehaviourSingleton<GameManager>.instance.label_InvenCarName.text = car.GetComponent<MyCar> ().CarName;
-				StartCoroutine (MoveToTarget2(CarList[i]));
+				StartCoroutine (MoveCameraToTarget(CarList[i]));
 			}
 		}
 	}
 
-	private IEnumerator MoveToTarget2(GameObject target){
+	private IEnumerator MoveCameraToTarget(GameObject target){
 		while (true) {
 			Vector3 pos = camera.transform.position;
 			if (Mathf.Abs (target.transform.position.x - pos.x) < 0.1f) {

@@ -83,13 +83,13 @@ public class RuleTests
 	{
 		Play.ToRun();
 		Transform car = Scene.PlayerCar().transform;
-		Game.SetScore2(null);
-		Game.SetScore2(null);
+		Game.SetCriticalScore(null);
+		Game.SetCriticalScore(null);
 		Game.SetScore(null);
-		Game.SetScore2(null);
-		Game.SetScore2(null);
+		Game.SetCriticalScore(null);
+		Game.SetCriticalScore(null);
 		Assert.Equal(0.3f, car.localScale.x, 3);
-		for (int i = 0; i < 20; i++) Game.SetScore2(null);
+		for (int i = 0; i < 20; i++) Game.SetCriticalScore(null);
 		Assert.Equal(0.5f, car.localScale.x, 3);
 		Game.SetScore(null);
 		Assert.Equal(0.45f, car.localScale.x, 3);
