@@ -56,7 +56,7 @@ public class BGManager : MonoBehaviourSingleton<BGManager> {
 			
 			for ( int j = 0; j < count; j++ )
 			{
-				GameObject bg = Instantiate(BG[i]) as GameObject;
+				GameObject bg = Instantiate(BG[i]);
 				bg.SetActive(false);
 				bg.transform.parent = this.transform;
 				bgPool.Add(bg);

@@ -19,7 +19,7 @@ public class EnemyCarManager : MonoBehaviourSingleton<EnemyCarManager> {
 			
 			for ( int j = 0; j < 3; j++ )
 			{
-				GameObject car = Instantiate(EnemyCarInfoList[i].car) as GameObject;
+				GameObject car = Instantiate(EnemyCarInfoList[i].car);
 				car.SetActive(false);
 				car.GetComponent<EnemyCar>().carIndex = i;
 				enemyList.Add(car);
@@ -37,7 +37,7 @@ public class EnemyCarManager : MonoBehaviourSingleton<EnemyCarManager> {
 		GameObject res = null;
 		
 		if ( enemyCarList.Count == 0 ){
-			res = Instantiate(EnemyCarInfoList[index].car) as GameObject;
+			res = Instantiate(EnemyCarInfoList[index].car);
 			res.GetComponent<EnemyCar>().carIndex = index;
 		}
 		else{

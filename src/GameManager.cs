@@ -433,9 +433,7 @@ public class GameManager : MonoBehaviourSingleton<GameManager>
             dropTime += timeDelta;
             if (dropTime > tableInfo.drop_time)
             {
-                GameObject enemyCarObj = null;
-
-                enemyCarObj = MonoBehaviourSingleton<EnemyCarManager>.instance.GetEnemyCar();
+                GameObject enemyCarObj = MonoBehaviourSingleton<EnemyCarManager>.instance.GetEnemyCar();
 
                 startPos.Clear();
 

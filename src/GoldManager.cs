@@ -394,7 +394,7 @@ public class GoldManager : MonoBehaviourSingleton<GoldManager> {
                 remainTimeStr += sec;
 
 
-            AdsGold_Label_Disable.text = remainTimeStr.ToString();
+            AdsGold_Label_Disable.text = remainTimeStr;
 
 
             if (adsGoldRemainTime <= 0)

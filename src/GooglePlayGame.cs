@@ -83,7 +83,7 @@ public class GooglePlayGame : MonoBehaviourSingleton<GooglePlayGame> {
 
 
 	public void SendBoardScore(int score) {
-		Social.ReportScore ((long)score,"LEADERBOARD_ID", (bool success) => {});
+		Social.ReportScore (score,"LEADERBOARD_ID", (bool success) => {});
 
 	}
 

@@ -36,7 +36,7 @@ public class UnityAds : MonoBehaviourSingleton<UnityAds> {
 		case ShowResult.Finished:
 			Debug.Log ("The ad was successfully shown.");
 			if (rewardResult != null)
-				rewardResult (1);
+				rewardResult ((int)ADSState.SUCCESS);
 			break;
 		case ShowResult.Skipped:
 			Debug.Log ("The ad was skipped before reaching the end.");
