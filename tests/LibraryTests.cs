@@ -1,4 +1,4 @@
-// Job 15: the input manager and its inputs, the object pools, Singleton and CSVReader, as callers use them.
+// The input manager and its inputs, the object pools, Singleton and CSVReader, as callers use them.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -62,7 +62,7 @@ public class LibraryTests
 	}
 
 	[Fact]
-	public void Job15_MouseDragReachesGame1ThenGame2UntilGame1Consumes()
+	public void MouseDragReachesGame1ThenGame2UntilGame1Consumes()
 	{
 		InputManagerBase input = Manager(DeviceType.Desktop);
 		List<string> log = new List<string>();

@@ -1,4 +1,4 @@
-// The rules that the jobs rest on, grouped by the part that holds them.
+// The rules that the game rests on, grouped by the part that holds them.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,10 +1,10 @@
-// One test a job of DESIGN.md, played through the player's scene as a person would.
+// One test for each thing the game does, played through the player's scene as a person would.
 using System;
 using System.Globalization;
 using UnityEngine;
 using Xunit;
 
-public class JobTests
+public class GameTests
 {
 	static GameManager Game { get { return MonoBehaviourSingleton<GameManager>.instance; } }
 
